@@ -188,15 +188,22 @@ public class GameTests {
 		Assert.NotEqual(Quaternion.identity, platform.transform.rotation);
 	}
 
-	[Fact]
-	public void CameraFollowsWithSpringAndLooksAhead() {
-		new GameObject("LevelAttributes").AddComponent<LevelAttributes>().bounds = new Rect(-100, -100, 200, 200);
-		GameObject player = Program.Player(10, 0);
+	// A level with the given bounds and a camera following the player, after one frame.
+	static CameraScrolling Follow(GameObject player, Rect bounds) {
+		new GameObject("LevelAttributes").AddComponent<LevelAttributes>().bounds = bounds;
 		GameObject view = new GameObject("Main Camera");
 		view.AddComponent<Camera>();
 		CameraScrolling scrolling = view.AddComponent<CameraScrolling>();
 		scrolling.target = player.transform;
 		Run("");
+		return scrolling;
+	}
+
+	[Fact]
+	public void CameraFollowsWithSpringAndLooksAhead() {
+		GameObject player = Program.Player(10, 0);
+		CameraScrolling scrolling = Follow(player, new Rect(-100, -100, 200, 200));
+		GameObject view = scrolling.gameObject;
 		// springiness 4 × 0.02 of the way to (10, 0, -15)
 		Assert.Equal(0.8f, view.transform.position.x, 3);
 		Assert.Equal(-1.2f, view.transform.position.z, 3);
@@ -206,13 +213,10 @@ public class GameTests {
 
 	[Fact]
 	public void CameraStaysInsideTheLevelAndKeepsItsFrozenHeight() {
-		new GameObject("LevelAttributes").AddComponent<LevelAttributes>().bounds = new Rect(0, 0, 100, 50);
 		GameObject player = Program.Player(0, 0);
-		GameObject view = new GameObject("Main Camera");
-		Camera camera = view.AddComponent<Camera>();
-		CameraScrolling scrolling = view.AddComponent<CameraScrolling>();
-		scrolling.target = player.transform;
-		Run("");
+		CameraScrolling scrolling = Follow(player, new Rect(0, 0, 100, 50));
+		GameObject view = scrolling.gameObject;
+		Camera camera = view.camera;
 		view.transform.position = scrolling.GetGoalPosition();
 		Vector3 corner = camera.ViewportToWorldPoint(new Vector3(0, 0, 15));
 		Assert.Equal(0f, corner.x, 3);

@@ -74,7 +74,7 @@ namespace UnityEngine {
 			foreach (Component c in g.components) {
 				if (c is T) found.Add((T)(object)c);
 			}
-			foreach (GameObject child in Scene.objects.ToArray()) {
+			foreach (GameObject child in Scene.objects) {
 				if (child.transform.parent == g.transform) Collect(child, found);
 			}
 		}

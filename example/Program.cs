@@ -19,7 +19,6 @@ public class Program {
 
 	public static void BuildLevel() {
 		new GameObject("LevelAttributes").AddComponent<LevelAttributes>().bounds = new Rect(-30, -10, 60, 30);
-		// Made before the enemies, so that its Start runs first.
 		ActionEventManager manager = new GameObject("ActionEventManager").AddComponent<ActionEventManager>();
 		manager.up = (AudioClip)Resources.Load("Sounds/up");
 		manager.down = (AudioClip)Resources.Load("Sounds/down");

@@ -22,7 +22,7 @@ public class ActionEventManager : MonoBehaviour {
     private GUIStyle attackStyle;
     private Vector3 GUIsF;
 
-    void Start() {
+    void Awake() {
         attackPos = 0;
         actionObjects = new List<ActionEvent>();
         loadTextures();

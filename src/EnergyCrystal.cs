@@ -22,6 +22,12 @@ public class EnergyCrystal : MonoBehaviour
 	// Trigger
 	void OnTriggerEnter(Collider hit) 
 	{
+		// Only the player collects
+		if(hit.tag != "Player") 
+		{
+			return;
+		}
+		
 		// Add value to player crystal energy
 		GameData.Instance.crystalEnergy += value;
 				

@@ -49,6 +49,8 @@ public class GameTests {
 
 	[Fact]
 	public void FullSequenceDefeatsTheTargetAndSelectsTheNext() {
+		// An enemy made before the manager registers too.
+		Program.MakeEnemy(-24, Program.Explosion());
 		Program.BuildLevel();
 		Run("");
 		ActionEvent first = Target();
@@ -155,11 +157,16 @@ public class GameTests {
 			crystal.value = 300;
 			crystal.crystalExplosion = Program.Explosion();
 		}
+		// A loose body does not collect one.
+		EnergyCrystal untouched = Program.Trigger(new GameObject("Energy Crystal"), 1, 1).AddComponent<EnergyCrystal>();
+		untouched.transform.position = new Vector3(5, 0, 0);
+		untouched.crystalExplosion = Program.Explosion();
+		Program.Make("Box", 5, 0, 1, 1).AddComponent<Rigidbody>();
 		Program.Player(0, 0);
 		Run("", 2);
 		Assert.Equal(500, GameData.Instance.crystalEnergy);
 		Assert.Equal(2, GameData.Instance.crystalsCollected);
-		Assert.Null(GameObject.Find("Energy Crystal"));
+		Assert.Equal(untouched.gameObject, GameObject.Find("Energy Crystal"));
 		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
 	}
 

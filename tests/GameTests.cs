@@ -152,21 +152,20 @@ public class GameTests {
 
 	[Fact]
 	public void CrystalsAddTheirValueUpTo500AndDisappear() {
-		for (int i = 0; i < 2; i++) {
-			EnergyCrystal crystal = Program.Trigger(new GameObject("Energy Crystal"), 1, 1).AddComponent<EnergyCrystal>();
+		EnergyCrystal crystal = null;
+		for (int i = 0; i < 3; i++) {
+			crystal = Program.Trigger(new GameObject("Energy Crystal"), 1, 1).AddComponent<EnergyCrystal>();
 			crystal.value = 300;
 			crystal.crystalExplosion = Program.Explosion();
 		}
-		// A loose body does not collect one.
-		EnergyCrystal untouched = Program.Trigger(new GameObject("Energy Crystal"), 1, 1).AddComponent<EnergyCrystal>();
-		untouched.transform.position = new Vector3(5, 0, 0);
-		untouched.crystalExplosion = Program.Explosion();
+		// A loose body on the last one does not collect it.
+		crystal.transform.position = new Vector3(5, 0, 0);
 		Program.Make("Box", 5, 0, 1, 1).AddComponent<Rigidbody>();
 		Program.Player(0, 0);
 		Run("", 2);
 		Assert.Equal(500, GameData.Instance.crystalEnergy);
 		Assert.Equal(2, GameData.Instance.crystalsCollected);
-		Assert.Equal(untouched.gameObject, GameObject.Find("Energy Crystal"));
+		Assert.Equal(crystal.gameObject, GameObject.Find("Energy Crystal"));
 		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
 	}
 

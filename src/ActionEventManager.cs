@@ -27,7 +27,7 @@ public class ActionEventManager : MonoBehaviour {
         actionObjects = new List<ActionEvent>();
         loadTextures();
         // The GUI is laid out for 1920×1080 and scaled. At 1280×720 both factors are about 0.667.
-        GUIsF = new Vector3((float)Screen.width / 1920.0f, (float)Screen.height / 1080.0f, 1f);
+        GUIsF = new Vector3(Screen.width / 1920.0f, Screen.height / 1080.0f, 1f);
         spaceFont = (Font)Resources.Load("Fonts/space");
         attackStyle = new GUIStyle();
         attackStyle.fontSize = 60;
